@@ -850,27 +850,26 @@ namespace Seagull.Editors.Script
 						case "scriptdocumentfolder":
 							ScriptDocumentFolder SDF = new ScriptDocumentFolder(childNode);
 
-							// These assignments set this folder's own properties from the child
-							// folder's node, so the last child folder read wins. Setting ItemType
-							// here replaces the Folder type that Initialize set.
-							ReadOnly = GetBoolXmlNode(childNode, "ReadOnly");
-							EnableScripts = GetBoolXmlNode(childNode, "EnableScripts");
-							AllowChangingEnableScripts = GetBoolXmlNode(childNode, "AllowChangingEnableScripts");
-							ProtectedByDocumentPassword = GetBoolXmlNode(childNode, "ProtectedByDocumentPassword");
+							// The child's Initialize reset these after its base constructor read
+							// them, so they are set on the child folder again from its node.
+							SDF.ReadOnly = GetBoolXmlNode(childNode, "ReadOnly");
+							SDF.EnableScripts = GetBoolXmlNode(childNode, "EnableScripts");
+							SDF.AllowChangingEnableScripts = GetBoolXmlNode(childNode, "AllowChangingEnableScripts");
+							SDF.ProtectedByDocumentPassword = GetBoolXmlNode(childNode, "ProtectedByDocumentPassword");
 
 							XmlNode objectNameNode = childNode.SelectSingleNode("ObjectName");
 							if (objectNameNode == null)
 							{
 								throw new XmlException("Must contain ObjectName node");
 							}
-							ObjectName = objectNameNode.InnerText;
+							SDF.ObjectName = objectNameNode.InnerText;
                             XmlNode dataSourcePositionNode = childNode.SelectSingleNode("DataSourcePosition");
                             if (dataSourcePositionNode != null && !string.IsNullOrEmpty(dataSourcePositionNode.InnerText))
                             {
                                 int dataSourcePosition = 0;
                                 if (int.TryParse(dataSourcePositionNode.InnerText, out dataSourcePosition))
                                 {
-                                    DataSourcePosition = dataSourcePosition;
+                                    SDF.DataSourcePosition = dataSourcePosition;
                                 }
                             }
 
@@ -879,7 +878,7 @@ namespace Seagull.Editors.Script
                             {
                                 // Guid text that is not valid throws a FormatException, which the
                                 // catch below swallows, dropping the child.
-                                DataSourceGuid = new Guid(dataSourceGuidNode.InnerText);
+                                SDF.DataSourceGuid = new Guid(dataSourceGuidNode.InnerText);
                             }
 
 							XmlNode itemTypeNode = childNode.SelectSingleNode("ItemType");
@@ -888,7 +887,7 @@ namespace Seagull.Editors.Script
 								throw new XmlException("Must contain ItemType node");
 							}
 							// An empty ItemType falls back to Folder; a missing element throws.
-							ItemType = string.IsNullOrEmpty(itemTypeNode.InnerText) ? ScriptDocumentItemType.Folder : ScriptDocumentItem.ItemTypeFromString(itemTypeNode.InnerText);
+							SDF.ItemType = string.IsNullOrEmpty(itemTypeNode.InnerText) ? ScriptDocumentItemType.Folder : ScriptDocumentItem.ItemTypeFromString(itemTypeNode.InnerText);
 							Add(SDF);
 
 							continue;
