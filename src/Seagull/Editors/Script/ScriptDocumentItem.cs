@@ -61,6 +61,8 @@ namespace Seagull.Editors.Script
         /// </summary>
         internal bool _isReadOnly;
 
+        private string _objectName;
+
         public ScriptDocumentItem(string name, string description, ScriptLanguage language, bool readOnly)
         {
             ID = Guid.NewGuid();
@@ -130,7 +132,15 @@ namespace Seagull.Editors.Script
 
         public string ShareName { get; set; }
 
-        public virtual string ObjectName { get; set; }
+        /// <summary>
+        /// The name of the object that owns the item; an item without one of its own belongs to
+        /// its folder's object.
+        /// </summary>
+        public virtual string ObjectName
+        {
+            get { return string.IsNullOrEmpty(_objectName) && Parent != null ? Parent.ObjectName : _objectName; }
+            set { _objectName = value; }
+        }
 
         public virtual int DataSourcePosition { get; set; }
 
