@@ -134,10 +134,11 @@ namespace Seagull.Editors.Script
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            if (!(ShowOkCancelButtons && DialogResult == DialogResult.Cancel))
+            bool discard = ShowOkCancelButtons && DialogResult == DialogResult.Cancel;
+            // A cancelled library save keeps the window open, with no more checks.
+            e.Cancel = !discard && Controller.SaveActiveDocument() == ScriptEditorController.ResultType.Cancel;
+            if (!discard && !e.Cancel)
             {
-                // A cancelled library save keeps the window open without the checks.
-                e.Cancel = Controller.SaveActiveDocument() == ScriptEditorController.ResultType.Cancel;
                 if (Controller.IsSnippetActive)
                 {
                     Controller.CancelActiveSnippet();
