@@ -1,8 +1,9 @@
-using System.Collections.Generic;
+using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Seagull.Host.Stubs;
 using Xunit;
 
 namespace Seagull.Editors.Script.Tests
@@ -11,21 +12,30 @@ namespace Seagull.Editors.Script.Tests
     {
         private const string Xml = "<ScriptAssistantFolder Name=\"VBScript\"><ScriptAssistantFolder Name=\"Strings\" StartExpanded=\"true\">"
             + "<ScriptAssistantItem Name=\"UCase\"><InsertText>UCase()</InsertText></ScriptAssistantItem>"
-            + "<ScriptAssistantItem Name=\"If\" IsSnippet=\"true\"><InsertText>If $condition$ Then\nEnd If</InsertText><SnippetName>If</SnippetName></ScriptAssistantItem>"
+            + "<ScriptAssistantItem Name=\"If\" IsSnippet=\"true\"><InsertText>If ${condition} Then\nEnd If</InsertText><SnippetName>If</SnippetName></ScriptAssistantItem>"
             + "</ScriptAssistantFolder></ScriptAssistantFolder>";
 
         private readonly ScriptEditor _editor = new ScriptEditor();
 
-        public AssistantTests()
+        /// <summary>
+        /// Joins the editor as the example host does, with a libraries folder when one is given.
+        /// </summary>
+        private void Open(string libraries)
         {
             _editor.RootDocumentFolder = new ScriptDocumentFolder(File.ReadAllText("example/Document.xml"));
             _editor.AddScriptAssistantFolder(ScriptAssistantFolderType.FolderType.VBScript, new ScriptAssistantFolder(Xml));
+            if (libraries != null)
+            {
+                _editor.ScriptLibraryFile = new ScriptLibraryStore(Path.Combine(libraries, "vault"));
+                _editor.ScriptLibrariesFolderPath = libraries;
+            }
             _editor.SelectedDocumentName = "OnOpen";
         }
 
         [Fact]
         public void PickedItemReplacesTheSelection()
         {
+            Open(null);
             _editor.SetSelection(0, 3);
             Assert.StartsWith("UCase() greeting\n", Pick(0));
         }
@@ -33,29 +43,31 @@ namespace Seagull.Editors.Script.Tests
         [Fact]
         public void PickedSnippetExpands()
         {
+            Open(null);
             _editor.SetSelection(0, 0);
             Assert.StartsWith("If condition Then\nEnd If", Pick(1));
         }
 
         [Fact]
-        public void LibraryNodeListsItsFunctionsAndFollowsEdits()
+        public void LibraryNodeListsItsFunctionsAndFollowsTheSavedLibrary()
         {
-            string path = Path.GetTempFileName();
-            File.WriteAllText(path, "function add(a,\n  b) { return a + b; }");
-            _editor.ScriptLibraryFile = new LibraryFiles();
-            ScriptAssistantControl assistant = _editor.ScriptAssistant;
-            assistant.ScriptLibrariesList = new List<string> { path, path + ".missing" };
-            Assert.Equal(new[] { "add(a, b)" }, Calls(path));
-            Assert.Null(Calls(path + ".missing"));
+            string dir = Path.Combine(Path.GetTempPath(), "assist-" + Guid.NewGuid().ToString("N")), lib = Path.Combine(dir, "Tools.js");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(lib, "function add(a,\n  b) { return a + b; }\nvar f = function (c) {};");
+            Open(dir);
+            Assert.Equal(new[] { "add(a, b)" }, Calls(lib));
 
-            assistant.UpdateScriptLibraryNode(path, "function sub(x) {}\nfunction neg (y) {}");
-            assistant.UpdateScriptLibraryNode("OnOpen", "function no() {}");
-            Assert.Equal(new[] { "sub(x)", "neg(y)" }, Calls(path));
+            _editor.SelectedDocumentName = lib;
+            Controller.SetSelection(0, 0);
+            Controller.InsertText("function sub(x) {}\n");
+            Assert.Equal(ScriptEditorController.ResultType.Ok, Controller.SaveScriptLibrary());
+            Assert.Equal(new[] { "sub(x)", "add(a, b)" }, Calls(lib));
+
+            _editor.ScriptAssistant.UpdateScriptLibraryNode("OnOpen", "function no() {}");
             Assert.Null(Calls("OnOpen"));
-
-            assistant.RemoveScriptLibraryNode(path);
-            Assert.Null(Calls(path));
-            File.Delete(path);
+            _editor.ScriptNavigator.RemoveLibrary(lib);
+            Assert.Null(Calls(lib));
+            Directory.Delete(dir, true);
         }
 
         private TreeView Tree
@@ -66,27 +78,18 @@ namespace Seagull.Editors.Script.Tests
         private string Pick(int index)
         {
             _editor.ScriptAssistant.Pick(Tree.Nodes[0].Nodes[index]);
-            ScriptEditorController controller = (ScriptEditorController)typeof(ScriptEditor)
-                .GetField("_controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_editor);
-            return controller.DocumentForm.Controls.OfType<ScriptEditorUserControl>().Single().EditorText;
+            return Controller.DocumentForm.Controls.OfType<ScriptEditorUserControl>().Single().EditorText;
+        }
+
+        private ScriptEditorController Controller
+        {
+            get { return (ScriptEditorController)typeof(ScriptEditor).GetField("_controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_editor); }
         }
 
         private string[] Calls(string library)
         {
             TreeNode node = Tree.Nodes.Find(library, true).SingleOrDefault();
             return node == null ? null : node.Nodes.Cast<TreeNode>().Select(n => ((ScriptAssistantItem)n.Tag).InsertText).ToArray();
-        }
-
-        private class LibraryFiles : IScriptLibraryFile
-        {
-            public bool Exists(string name) { return File.Exists(name); }
-            public bool Save(string name, string text) { File.WriteAllText(name, text); return true; }
-            public bool IsVault(string name) { return false; }
-            public bool IsCheckedOut(string name) { return false; }
-            public bool CheckOut(string name) { return true; }
-            public bool SaveAndCheckIn(string name, string text) { return Save(name, text); }
-            public bool GetFileLastWriteTime(string name, out long unixSeconds) { unixSeconds = 0; return true; }
-            public void ShowProperties(string name) { }
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Seagull.Editors.Script
             document.Show();
             _documentPanel.SizeChanged += delegate { Controller.AdjustControlsSize(new Point(_documentPanel.Width, _documentPanel.Height)); };
 
-            _left = Split(Orientation.Horizontal, Controller.ScriptNavigator, Controller.ScriptAssistant, 300, FixedPanel.None);
+            _left = Split(Orientation.Horizontal, Controller.ScriptNavigator, Controller.ScriptAssistant, 600, FixedPanel.None);
             _left.Panel2Collapsed = true;
             Controls.Add(Split(Orientation.Vertical, _left, Split(Orientation.Horizontal, _documentPanel, _output, 880, FixedPanel.Panel2), 260, FixedPanel.Panel1));
 
@@ -261,20 +261,41 @@ namespace Seagull.Editors.Script
                 Item(tabSize, size.ToString(), () => c.TabSize = size);
             }
 
+            ToolStripMenuItem theme = Item(view, "T&heme", null);
+            foreach (Themes name in new[] { Themes.Light, Themes.Dark, Themes.Monochrome })
+            {
+                Item(theme, name.ToString(), delegate
+                {
+                    ViewOptions options = c.ViewOptions;
+                    if (options != null)
+                    {
+                        options.Theme = name;
+                        options.SaveAllValues();
+                        c.ViewOptions = options;
+                    }
+                });
+            }
+
             view.DropDownOpening += delegate
             {
                 _lineNumbers.Checked = c.ShowLineNumbers;
                 guides.Checked = c.ShowGuides;
                 tabs.Checked = c.UseTabs;
-                foreach (ToolStripMenuItem entry in tabSize.DropDownItems)
-                {
-                    entry.Checked = entry.Text == c.TabSize.ToString();
-                }
+                CheckOne(tabSize, c.TabSize.ToString());
+                CheckOne(theme, c.ViewOptions == null ? null : c.ViewOptions.Theme.ToString());
             };
 
             MenuStrip menu = new MenuStrip();
             menu.Items.AddRange(new ToolStripItem[] { file, edit, search, library, view });
             return menu;
+        }
+
+        private static void CheckOne(ToolStripMenuItem menu, string text)
+        {
+            foreach (ToolStripMenuItem entry in menu.DropDownItems)
+            {
+                entry.Checked = entry.Text == text;
+            }
         }
 
         private static ToolStripMenuItem Item(ToolStripMenuItem menu, string text, Action action, Keys keys = Keys.None)
