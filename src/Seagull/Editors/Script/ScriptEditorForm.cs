@@ -14,11 +14,9 @@ namespace Seagull.Editors.Script
         // The controller may set these while it is built, so they exist before it.
         private readonly ToolStripMenuItem _lineNumbers = new ToolStripMenuItem("Line &Numbers");
         private readonly ToolStripMenuItem _incrementalFind = new ToolStripMenuItem("&Incremental Find Enabled");
-        private readonly TextBox _output = new TextBox { Multiline = true, ReadOnly = true, BackColor = SystemColors.Window, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill };
+        private readonly TextBox _output = new TextBox { Multiline = true, ReadOnly = true, BackColor = SystemColors.Window, ScrollBars = ScrollBars.Vertical };
         private readonly ToolStripStatusLabel _caret = new ToolStripStatusLabel();
         private readonly FlowLayoutPanel _buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Visible = false };
-        private readonly SplitContainer _left;
-        private readonly Panel _documentPanel = new Panel { Dock = DockStyle.Fill };
         private bool _dontAskCheckin;
 
         public ScriptEditorForm()
@@ -30,26 +28,23 @@ namespace Seagull.Editors.Script
 
             Form document = Controller.DocumentForm;
             document.TopLevel = false;
-            document.Dock = DockStyle.Fill;
-            _documentPanel.Controls.Add(document);
-            document.Show();
-            _documentPanel.SizeChanged += delegate { Controller.AdjustControlsSize(new Point(_documentPanel.Width, _documentPanel.Height)); };
-
-            _left = Split(Orientation.Horizontal, Controller.ScriptNavigator, Controller.ScriptAssistant, 600, FixedPanel.None);
-            _left.Panel2Collapsed = true;
-            Controls.Add(Split(Orientation.Vertical, _left, Split(Orientation.Horizontal, _documentPanel, _output, 880, FixedPanel.Panel2), 260, FixedPanel.Panel1));
+            document.Visible = true;
+            document.SizeChanged += delegate { Controller.AdjustControlsSize(new Point(document.Width, document.Height)); };
+            Control left = Pair(Controller.ScriptNavigator, Controller.ScriptAssistant, DockStyle.Bottom, 250);
+            Controller.ScriptAssistant.Visible = left.Controls[1].Visible = false;
+            Controls.Add(Pair(Pair(document, _output, DockStyle.Bottom, 90), left, DockStyle.Left, 260));
 
             AddButton("Cancel", DialogResult.Cancel);
             AddButton("OK", DialogResult.OK);
             Controls.Add(_buttons);
-            _caret.Text = " ";
             Controls.Add(new StatusStrip { Items = { _caret } });
             Controls.Add(MainMenuStrip = CreateMenu());
 
             Controller.EditorCaratPositionChanged += (s, e) => ShowCaret(e.Line, e.Column);
             Controller.SelectedDocumentChanged += delegate
             {
-                _left.Panel2Collapsed = !Controller.ScriptAssistant.IsVisible;
+                // The assistant and its splitter show only while the assistant has a tree.
+                Controller.ScriptAssistant.Visible = left.Controls[1].Visible = Controller.ScriptAssistant.IsVisible;
                 ShowCaret(Controller.Line, Controller.Column);
             };
         }
@@ -127,6 +122,19 @@ namespace Seagull.Editors.Script
             }
         }
 
+        protected override void OnShown(EventArgs e)
+        {
+            // Mono's ShowDialog disables every other open form, the embedded document form too.
+            Controller.DocumentForm.Enabled = true;
+            base.OnShown(e);
+        }
+
+        protected override bool ProcessMnemonic(char charCode)
+        {
+            // Mono's menu takes plain letters the editor passes on as mnemonics; Alt is needed.
+            return (ModifierKeys & Keys.Alt) == Keys.Alt && base.ProcessMnemonic(charCode);
+        }
+
         /// <summary>
         /// Keeps the editor's text in its item before ScriptEditor's closing checks, which run in
         /// the FormClosing handlers that base.OnFormClosing raises. Cancel with the buttons
@@ -181,15 +189,17 @@ namespace Seagull.Editors.Script
             _buttons.Controls.Add(button);
         }
 
-        private static SplitContainer Split(Orientation orientation, Control one, Control two, int distance, FixedPanel fixedPanel)
+        /// <summary>
+        /// A panel that fills with one control and docks the other at an edge, with a splitter.
+        /// </summary>
+        private static Control Pair(Control fill, Control edge, DockStyle dock, int size)
         {
-            // The provisional size lets the distance be set before docking sizes the split.
-            SplitContainer split = new SplitContainer { Orientation = orientation, Size = new Size(1200, 1000), FixedPanel = fixedPanel };
-            split.SplitterDistance = distance;
-            split.Dock = one.Dock = two.Dock = DockStyle.Fill;
-            split.Panel1.Controls.Add(one);
-            split.Panel2.Controls.Add(two);
-            return split;
+            Panel panel = new Panel { Dock = DockStyle.Fill };
+            fill.Dock = DockStyle.Fill;
+            edge.Dock = dock;
+            edge.Size = new Size(size, size);
+            panel.Controls.AddRange(new[] { fill, new Splitter { Dock = dock }, edge });
+            return panel;
         }
 
         private MenuStrip CreateMenu()
