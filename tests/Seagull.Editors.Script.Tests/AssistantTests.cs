@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Seagull.Host.Stubs;
 using Xunit;
@@ -15,28 +14,28 @@ namespace Seagull.Editors.Script.Tests
             + "<ScriptAssistantItem Name=\"If\" IsSnippet=\"true\"><InsertText>If ${condition} Then\nEnd If</InsertText><SnippetName>If</SnippetName></ScriptAssistantItem>"
             + "</ScriptAssistantFolder></ScriptAssistantFolder>";
 
-        private readonly ScriptEditor _editor = new ScriptEditor();
+        private readonly ScriptEditorController _controller = new ScriptEditorForm().Controller;
 
         /// <summary>
         /// Joins the editor as the example host does, with a libraries folder when one is given.
         /// </summary>
         private void Open(string libraries)
         {
-            _editor.RootDocumentFolder = new ScriptDocumentFolder(File.ReadAllText("example/Document.xml"));
-            _editor.AddScriptAssistantFolder(ScriptAssistantFolderType.FolderType.VBScript, new ScriptAssistantFolder(Xml));
+            _controller.DocumentRootFolder = ModelTests.LoadDocument();
+            _controller.AddScriptAssistantFolder(ScriptAssistantFolderType.FolderType.VBScript, new ScriptAssistantFolder(Xml));
             if (libraries != null)
             {
-                _editor.ScriptLibraryFile = new ScriptLibraryStore(Path.Combine(libraries, "vault"));
-                _editor.ScriptLibrariesFolderPath = libraries;
+                _controller.ScriptLibraryFile = new ScriptLibraryStore(Path.Combine(libraries, "vault"));
+                _controller.ScriptLibrariesFolderPath = libraries;
             }
-            _editor.SelectedDocumentName = "OnOpen";
+            _controller.ActiveDocument = _controller.DocumentRootFolder.FindItem("OnOpen");
         }
 
         [Fact]
         public void PickedItemReplacesTheSelection()
         {
             Open(null);
-            _editor.SetSelection(0, 3);
+            _controller.SetSelection(0, 3);
             Assert.StartsWith("UCase() greeting\n", Pick(0));
         }
 
@@ -44,7 +43,7 @@ namespace Seagull.Editors.Script.Tests
         public void PickedSnippetExpands()
         {
             Open(null);
-            _editor.SetSelection(0, 0);
+            _controller.SetSelection(0, 0);
             Assert.StartsWith("If condition Then\nEnd If", Pick(1));
         }
 
@@ -57,33 +56,28 @@ namespace Seagull.Editors.Script.Tests
             Open(dir);
             Assert.Equal(new[] { "add(a, b)" }, Calls(lib));
 
-            _editor.SelectedDocumentName = lib;
-            Controller.SetSelection(0, 0);
-            Controller.InsertText("function sub(x) {}\n");
-            Assert.Equal(ScriptEditorController.ResultType.Ok, Controller.SaveScriptLibrary());
+            _controller.ActiveDocument = _controller.DocumentRootFolder.FindItem(lib);
+            _controller.SetSelection(0, 0);
+            _controller.InsertText("function sub(x) {}\n");
+            Assert.Equal(ScriptEditorController.ResultType.Ok, _controller.SaveScriptLibrary());
             Assert.Equal(new[] { "sub(x)", "add(a, b)" }, Calls(lib));
 
-            _editor.ScriptAssistant.UpdateScriptLibraryNode("OnOpen", "function no() {}");
+            _controller.ScriptAssistant.UpdateScriptLibraryNode("OnOpen", "function no() {}");
             Assert.Null(Calls("OnOpen"));
-            _editor.ScriptNavigator.RemoveLibrary(lib);
+            _controller.ScriptNavigator.RemoveLibrary(lib);
             Assert.Null(Calls(lib));
             Directory.Delete(dir, true);
         }
 
         private TreeView Tree
         {
-            get { return _editor.ScriptAssistant.Controls.OfType<TreeView>().Single(); }
+            get { return _controller.ScriptAssistant.Controls.OfType<TreeView>().Single(); }
         }
 
         private string Pick(int index)
         {
-            _editor.ScriptAssistant.Pick(Tree.Nodes[0].Nodes[index]);
-            return Controller.DocumentForm.Controls.OfType<ScriptEditorUserControl>().Single().EditorText;
-        }
-
-        private ScriptEditorController Controller
-        {
-            get { return (ScriptEditorController)typeof(ScriptEditor).GetField("_controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_editor); }
+            _controller.ScriptAssistant.Pick(Tree.Nodes[0].Nodes[index]);
+            return _controller.DocumentForm.Controls.OfType<ScriptEditorUserControl>().Single().EditorText;
         }
 
         private string[] Calls(string library)
