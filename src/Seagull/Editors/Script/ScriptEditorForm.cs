@@ -129,12 +129,6 @@ namespace Seagull.Editors.Script
             base.OnShown(e);
         }
 
-        protected override bool ProcessMnemonic(char charCode)
-        {
-            // Mono's menu takes plain letters the editor passes on as mnemonics; Alt is needed.
-            return (ModifierKeys & Keys.Alt) == Keys.Alt && base.ProcessMnemonic(charCode);
-        }
-
         /// <summary>
         /// Keeps the editor's text in its item before ScriptEditor's closing checks, which run in
         /// the FormClosing handlers that base.OnFormClosing raises. Cancel with the buttons

@@ -32,6 +32,9 @@ namespace Seagull.Editors.Script
             Controls.AddRange(new Control[] { _editor, bar });
             test.Click += (s, e) => Raise(TestScriptClicked, new ScriptEditorEventArgs(_controller.ActiveDocument, _controller.IsProtected));
             _protected.Click += (s, e) => Raise(ProtectedChanged, new ScriptEditorEventArgs(_controller.ActiveDocument, _protected.Checked));
+            // A vault library is checked out before its first edit from the keyboard.
+            _editor.KeyPress += (s, e) => e.Handled = e.Handled || (!char.IsControl(e.KeyChar) && !_controller.ShowCheckOutPromptIfNeeded());
+            _editor.KeyDown += (s, e) => e.Handled = e.Handled || (Array.IndexOf(new[] { Keys.Enter, Keys.Back, Keys.Delete, Keys.Tab, Keys.Control | Keys.V, Keys.Control | Keys.X }, e.KeyData & ~Keys.Shift) >= 0 && !_controller.ShowCheckOutPromptIfNeeded());
             _editor.TextChanged += (s, e) => Raise(DocumentChanged, new ScriptEditorEventArgs(_controller.ActiveDocument, _controller.IsProtected));
             _editor.SelectionChanged += delegate
             {
