@@ -43,6 +43,22 @@ namespace Seagull.Editors.Script.Tests
         }
 
         [Fact]
+        public void ScriptsOfADisabledFolderStayDisabledWhenShownAndAreEnabledByAnEdit()
+        {
+            ScriptEditorController controller = Open("OnOpen");
+            ScriptDocumentItem item = ((ScriptDocumentFolder)controller.DocumentRootFolder.FindItem("Barcode 1 - Customers"))[0];
+            controller.ActiveDocument = item;
+            controller.IsEnabled = false;
+
+            controller.ActiveDocument = controller.DocumentRootFolder.FindItem("OnOpen");
+            controller.ActiveDocument = item;
+            Assert.False(item.Parent.EnableScripts);
+
+            controller.InsertText("x");
+            Assert.True(item.Parent.EnableScripts);
+        }
+
+        [Fact]
         public void CommentAddsSlashesToTheSelectedLinesAndUncommentRemovesThem()
         {
             ScriptEditorController controller = Open("OnOpen");

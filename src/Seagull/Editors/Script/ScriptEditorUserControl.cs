@@ -21,7 +21,7 @@ namespace Seagull.Editors.Script
         private List<ScriptAssistantItem> _snippets = new List<ScriptAssistantItem>();
         private ViewOptions _viewOptions;
         private int _field = -1, _fieldTextLength;
-        private bool _protectedVisible;
+        private bool _protectedVisible, _loading;
 
         public ScriptEditorUserControl(ScriptEditorController controller)
         {
@@ -35,7 +35,14 @@ namespace Seagull.Editors.Script
             // A vault library is checked out before its first edit from the keyboard.
             _editor.KeyPress += (s, e) => e.Handled = e.Handled || (!char.IsControl(e.KeyChar) && !_controller.ShowCheckOutPromptIfNeeded());
             _editor.KeyDown += (s, e) => e.Handled = e.Handled || (Array.IndexOf(new[] { Keys.Enter, Keys.Back, Keys.Delete, Keys.Tab, Keys.Control | Keys.V, Keys.Control | Keys.X }, e.KeyData & ~Keys.Shift) >= 0 && !_controller.ShowCheckOutPromptIfNeeded());
-            _editor.TextChanged += (s, e) => Raise(DocumentChanged, new ScriptEditorEventArgs(_controller.ActiveDocument, _controller.IsProtected));
+            _editor.TextChanged += (s, e) =>
+            {
+                // Text loaded through EditorText is no change of the document.
+                if (!_loading)
+                {
+                    Raise(DocumentChanged, new ScriptEditorEventArgs(_controller.ActiveDocument, _controller.IsProtected));
+                }
+            };
             _editor.SelectionChanged += delegate
             {
                 if (CaratPositionChanged != null)
@@ -77,7 +84,12 @@ namespace Seagull.Editors.Script
         public string EditorText
         {
             get { return _editor.Text; }
-            set { _editor.Text = value; }
+            set
+            {
+                _loading = true;
+                _editor.Text = value;
+                _loading = false;
+            }
         }
 
         public ScriptLanguage Language
