@@ -245,6 +245,7 @@ namespace Seagull.Editors.Script
                 _editor.CurrentPosition = _editor.CurrentPosition;
             }
             _editor.ReplaceSelection(text);
+            _editor.Focus();
         }
 
         /// <summary>
@@ -284,6 +285,8 @@ namespace Seagull.Editors.Script
             _editor.ReplaceSelection(text.ToString());
             _field = -1;
             NextField();
+            // The fields are filled in from the keyboard, wherever the snippet was picked.
+            _editor.Focus();
         }
 
         public void Print()
