@@ -48,6 +48,18 @@ namespace Seagull.Editors.Script.Tests
         }
 
         [Fact]
+        public void TreeFollowsTheLanguageOfTheActiveScriptWhenBothFoldersAreTheSameSize()
+        {
+            Open(null);
+            _controller.AddScriptAssistantFolder(ScriptAssistantFolderType.FolderType.JavaScript, new ScriptAssistantFolder(Xml.Replace("UCase()", "toUpperCase()")));
+
+            _controller.ActiveDocument = _controller.DocumentRootFolder.FindItem("OnPrint");
+            _controller.SetSelection(0, 0);
+
+            Assert.StartsWith("toUpperCase()", Pick(0));
+        }
+
+        [Fact]
         public void LibraryNodeListsItsFunctionsAndFollowsTheSavedLibrary()
         {
             string dir = Path.Combine(Path.GetTempPath(), "assist-" + Guid.NewGuid().ToString("N")), lib = Path.Combine(dir, "Tools.js");

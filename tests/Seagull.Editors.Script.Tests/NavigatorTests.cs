@@ -26,6 +26,25 @@ namespace Seagull.Editors.Script.Tests
             return editor;
         }
 
+        [Fact]
+        public void MenuEditChecksOutAVaultLibraryAndSaveWritesIt()
+        {
+            string dir = CopyLibraries(), dates = Path.Combine(dir, "vault", "Dates.js");
+            ScriptLibraryStore store = new ScriptLibraryStore(Path.Combine(dir, "vault"));
+            ScriptEditorController controller = new ScriptEditorForm().Controller;
+            controller.DocumentRootFolder = ModelTests.LoadDocument();
+            controller.ScriptLibraryFile = store;
+            controller.ScriptLibrariesFolderPath = dir;
+            controller.ActiveDocument = controller.DocumentRootFolder.FindItem(dates);
+
+            controller.CommentLines();
+
+            Assert.True(store.IsCheckedOut(dates));
+            Assert.Equal(ScriptEditorController.ResultType.Ok, controller.SaveScriptLibrary());
+            Assert.StartsWith("//// Date helpers", File.ReadAllText(dates));
+            Directory.Delete(dir, true);
+        }
+
         private static string CopyLibraries()
         {
             string dir = Path.Combine(Path.GetTempPath(), "navtest-" + Guid.NewGuid().ToString("N"));
@@ -135,9 +154,11 @@ namespace Seagull.Editors.Script.Tests
             Assert.Equal("function other() {}", editor.SelectedDocumentItem.Code);
         }
 
-        private class OneFileBrowser : IFileBrowser
+        internal class OneFileBrowser : IFileBrowser
         {
             public string FileName { get; set; }
+
+            public string Saved { get; private set; }
 
             public DialogResult Open(string defaultExt, string filter, string initialDirectory, out string fileName, out string fileData)
             {
@@ -148,7 +169,8 @@ namespace Seagull.Editors.Script.Tests
 
             public DialogResult Save(string defaultExt, string filter, bool overwritePrompt, string fileData)
             {
-                return DialogResult.Cancel;
+                Saved = fileData;
+                return DialogResult.OK;
             }
         }
     }

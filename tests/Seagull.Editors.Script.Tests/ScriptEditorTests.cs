@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Seagull.Host.Stubs;
@@ -18,7 +19,7 @@ namespace Seagull.Editors.Script.Tests
             return editor;
         }
 
-        private static Button FindButton(Control root, string text)
+        internal static Button FindButton(Control root, string text)
         {
             foreach (Control control in root.Controls)
             {
@@ -39,14 +40,8 @@ namespace Seagull.Editors.Script.Tests
             ScriptEditor editor = Open("Dim a\na = (1", out form);
             editor.Closing += (s, e) => new ScriptEngine().Check(e, null);
 
-            // The error message box asks whether to close anyway; the timer answers Cancel.
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += delegate
-            {
-                timer.Stop();
-                Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "MessageBoxForm").DialogResult = DialogResult.Cancel;
-            };
-            timer.Start();
+            // The error message box asks whether to close anyway; the answer is Cancel.
+            EditorTests.Answer(f => f.GetType().Name == "MessageBoxForm", f => f.DialogResult = DialogResult.Cancel);
             FindButton(form, "OK").PerformClick();
 
             Assert.True(form.Visible);
@@ -83,6 +78,36 @@ namespace Seagull.Editors.Script.Tests
             Assert.Equal(DialogResult.Cancel, editor.DialogResult);
             Assert.True(form.IsDisposed);
             Assert.Equal("a = 1", editor.RootDocumentFolder.FindItem("OnOpen").Code);
+        }
+
+        [Fact]
+        public void TestScriptShowsTheHostsErrorInRedAtItsPlaceAndSuccessInBlack()
+        {
+            Form form;
+            ScriptEditor editor = Open("a = 1\nb = (2", out form);
+            ScriptEditorForm window = (ScriptEditorForm)form;
+            bool fails = true;
+            editor.TestScriptClicked += (s, e) =>
+            {
+                e.ExecuteSuccess = !fails;
+                e.OutputMessage = fails ? "Expected ')'" : "No errors";
+                e.ErrorItem = e.Item;
+                e.ErrorLine = 2;
+                e.ErrorColumn = 7;
+            };
+            Button test = FindButton(form, "Test Script");
+
+            test.PerformClick();
+            Assert.Equal("Expected ')'", window.OutputMessage);
+            Assert.Equal(Color.Red, window.OutputTextColor);
+            Assert.Equal(2, editor.Line);
+            Assert.Equal(7, editor.Column);
+
+            fails = false;
+            test.PerformClick();
+            Assert.Equal("No errors", window.OutputMessage);
+            Assert.Equal(Color.Black, window.OutputTextColor);
+            form.Dispose();
         }
 
         [Fact]

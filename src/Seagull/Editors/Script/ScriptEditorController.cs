@@ -405,10 +405,9 @@ namespace Seagull.Editors.Script
                 //  By using setter function for assistant it will update it for the text editor as well.
                 if (_scriptAssistantFolders.ContainsKey(value.ScriptAssistantFolderType))
                 {
-                    // The assistant tree is reloaded only when the root is unset or its flattened
-                    // size differs. Two different folders of the same size are treated as the same
-                    // tree.
-                    if (_scriptAssistantRootFolder == null || _scriptAssistantRootFolder.GetFlattenedList().Count != _scriptAssistantFolders[value.ScriptAssistantFolderType].GetFlattenedList().Count)
+                    // The assistant tree is reloaded when the item's language has another folder
+                    // than the tree shown.
+                    if (_scriptAssistantRootFolder != _scriptAssistantFolders[value.ScriptAssistantFolderType])
                     {
                         _scriptAssistantRootFolder = _scriptAssistantFolders[value.ScriptAssistantFolderType];
                         _scriptAssistantControl.ScriptLibrariesList = this.ScriptLibrariesList;
@@ -449,10 +448,11 @@ namespace Seagull.Editors.Script
                     }
 
                     // The caret and scroll are restored last, after the text they index into has
-                    // been loaded.
+                    // been loaded. The scroll is read first, as showing the caret scrolls.
+                    int horizontal = value.HorizontalScrollPosition, vertical = value.VerticalScrollPosition;
                     ActiveEditor.SetSelection(value.CaretAnchor, value.CaretPosition);
-                    ActiveEditor.SetHorizontalScroll(value.HorizontalScrollPosition);
-                    ActiveEditor.SetVerticalScroll(value.VerticalScrollPosition);
+                    ActiveEditor.SetHorizontalScroll(horizontal);
+                    ActiveEditor.SetVerticalScroll(vertical);
 
                     // SelectedDocumentChanged is raised only when an editor exists. The navigator,
                     // however, is always told about the new item.
@@ -1665,10 +1665,11 @@ namespace Seagull.Editors.Script
                 // import to an empty script.
                 string code = string.IsNullOrEmpty(fileData) ? "" : fileData;
                 
-                // The editor and document are both set so that they agree without waiting for a
-                // later sync.
-                this.ActiveEditor.EditorText = code;
-                this.ActiveDocument.Code = code;
+                // The file's text replaces the editor's as an edit, which checks a vault library
+                // out first, and the document takes the editor's text so that both agree.
+                this.ActiveEditor.SelectAll();
+                this.ActiveEditor.InsertText(code, true);
+                this.ActiveDocument.Code = this.ActiveEditor.EditorText;
                 return true;
             }            
             else

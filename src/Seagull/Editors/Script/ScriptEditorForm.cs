@@ -201,10 +201,13 @@ namespace Seagull.Editors.Script
             ScriptEditorController c = Controller;
             ToolStripMenuItem file = new ToolStripMenuItem("&File"), edit = new ToolStripMenuItem("&Edit"), search = new ToolStripMenuItem("&Search"),
                 library = new ToolStripMenuItem("&Library"), view = new ToolStripMenuItem("&View");
-            Item(file, "&Import...", c.Import);
+            ToolStripMenuItem import = Item(file, "&Import...", c.Import);
             Item(file, "&Export...", c.Export);
             Item(file, "&Print...", c.Print, Keys.Control | Keys.P);
             Item(file, "Print Pre&view...", c.PrintPreview);
+
+            // Import is offered where the navigator's context menu offers it.
+            file.DropDownOpening += delegate { import.Enabled = c.ActiveDocument != null && c.ActiveDocument.IsItem && !c.ActiveDocument.ReadOnly; };
 
             ToolStripMenuItem undo = Item(edit, "&Undo", c.Undo), redo = Item(edit, "&Redo", c.Redo),
                 cut = Item(edit, "Cu&t", c.Cut), copy = Item(edit, "&Copy", c.Copy), paste = Item(edit, "&Paste", c.Paste);
@@ -235,6 +238,7 @@ namespace Seagull.Editors.Script
             search.DropDownItems.Add(new ToolStripSeparator());
             search.DropDownItems.Add(_incrementalFind);
             _incrementalFind.Click += delegate { c.IncrementalFindEnabled = !_incrementalFind.Checked; };
+            search.DropDownOpening += delegate { _incrementalFind.Checked = c.IncrementalFindEnabled; };
 
             ToolStripMenuItem addNew = Item(library, "&New Library...", c.AddNewLibrary), addExisting = Item(library, "Add &Existing Library...", c.AddExistingLibrary);
             library.DropDownItems.Add(new ToolStripSeparator());
@@ -304,7 +308,7 @@ namespace Seagull.Editors.Script
 
         private static ToolStripMenuItem Item(ToolStripMenuItem menu, string text, Action action, Keys keys = Keys.None)
         {
-            ToolStripMenuItem item = new ToolStripMenuItem(text, null, action == null ? null : (EventHandler)delegate { action(); }, keys);
+            ToolStripMenuItem item = new ToolStripMenuItem(text, null, action == null ? null : (EventHandler)delegate { action(); }) { ShortcutKeys = keys };
             menu.DropDownItems.Add(item);
             return item;
         }

@@ -32,9 +32,8 @@ namespace Seagull.Editors.Script
             Controls.AddRange(new Control[] { _editor, bar });
             test.Click += (s, e) => Raise(TestScriptClicked, new ScriptEditorEventArgs(_controller.ActiveDocument, _controller.IsProtected));
             _protected.Click += (s, e) => Raise(ProtectedChanged, new ScriptEditorEventArgs(_controller.ActiveDocument, _protected.Checked));
-            // A vault library is checked out before its first edit from the keyboard.
-            _editor.KeyPress += (s, e) => e.Handled = e.Handled || (!char.IsControl(e.KeyChar) && !_controller.ShowCheckOutPromptIfNeeded());
-            _editor.KeyDown += (s, e) => e.Handled = e.Handled || (Array.IndexOf(new[] { Keys.Enter, Keys.Back, Keys.Delete, Keys.Tab, Keys.Control | Keys.V, Keys.Control | Keys.X }, e.KeyData & ~Keys.Shift) >= 0 && !_controller.ShowCheckOutPromptIfNeeded());
+            // A vault library is checked out before any edit, from the keyboard, a menu or a dialog.
+            _editor.TextChanging += (s, e) => e.Cancel = !_controller.ShowCheckOutPromptIfNeeded();
             _editor.TextChanged += (s, e) =>
             {
                 // Text loaded through EditorText is no change of the document.
@@ -43,8 +42,10 @@ namespace Seagull.Editors.Script
                     Raise(DocumentChanged, new ScriptEditorEventArgs(_controller.ActiveDocument, _controller.IsProtected));
                 }
             };
+            _editor.ViewScrolled += delegate { KeepPlace(); };
             _editor.SelectionChanged += delegate
             {
+                KeepPlace();
                 if (CaratPositionChanged != null)
                 {
                     CaratPositionChanged(this, new EditorCaratPositionChangedEventArgs(CurrentLine, CurrentColumn));
@@ -412,6 +413,19 @@ namespace Seagull.Editors.Script
             _editor.SetSelection(next[0], next[0] + next[1]);
             _fieldTextLength = _editor.TextLength;
             _field = _field < _fields.Count - 1 ? _field : -1;
+        }
+
+        /// <summary>Keeps the caret and the view in the item whose text is shown, so that they come back with it.</summary>
+        private void KeepPlace()
+        {
+            ScriptDocumentItem item = _controller.ActiveDocument;
+            if (!_loading && item != null && item.ID == CurrentItemID)
+            {
+                item.CaretAnchor = _editor.AnchorPosition;
+                item.CaretPosition = _editor.CurrentPosition;
+                item.HorizontalScrollPosition = _editor.XOffset;
+                item.VerticalScrollPosition = _editor.FirstVisibleLine;
+            }
         }
 
         private void SetOption(Action set)
