@@ -46,6 +46,7 @@ namespace ScintillaNET
             {
                 Line(dialog.GotoLineNumber);
             }
+            dialog.Dispose();
 
             // Focus returns to the editor whether or not the dialog was confirmed.
             Scintilla.Focus();

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Seagull.Editors.Script;
 using Seagull.Framework.Utility;
 using Xunit;
@@ -70,6 +72,42 @@ namespace Seagull.Editors.Script.Tests
 
             Assert.False(editor.SelectDataSourceItem("Missing", "Gone", Customers, item));
             Assert.Equal("OnOpen", editor.SelectedDocumentName);
+        }
+
+        [Fact]
+        public void FoldersAtEveryDepthAreFound()
+        {
+            ScriptDocumentFolder document = new ScriptDocumentFolder("Document", "", "");
+            ScriptDocumentFolder group = new ScriptDocumentFolder("Group", "", "Group");
+            ScriptDocumentFolder labels = new ScriptDocumentFolder("Labels", "", "Label 1");
+            ScriptDocumentFolder libraries = new ScriptDocumentFolder("Script Libraries", "", "");
+            libraries.ItemType |= ScriptDocumentItem.ScriptDocumentItemType.ScriptLibraries;
+            document.Add(group);
+            group.Add(labels);
+            labels.Add(libraries);
+
+            Assert.True(document.ContainsItem(labels));
+            Assert.True(document.ContainsObjectName("Label 1"));
+            Assert.True(document.ContainsScriptLibrariesFolder());
+            Assert.Equal(3, document.AllSubFolders.Count);
+        }
+
+        [Fact]
+        public void DocumentAndAssistantXmlLoadUnderATurkishCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
+            try
+            {
+                Assert.Equal("OnOpen", LoadDocument().FindItem("OnOpen").Name);
+                ScriptAssistantFolder assistant = new ScriptAssistantFolder("<ScriptAssistantFolder Name=\"Root\">"
+                    + "<ScriptAssistantItem Name=\"Len\"><InsertText>Len()</InsertText></ScriptAssistantItem></ScriptAssistantFolder>");
+                Assert.Equal("Len", assistant[0].Name);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -240,7 +240,7 @@ namespace Seagull.Editors.Script
                 {
                     // Matching is case-insensitive, but the XPath above already selects only the
                     // exact-case element names.
-                    switch (folderNode.Name.ToLower())
+                    switch (folderNode.Name.ToLowerInvariant())
                     {
                         case "scriptassistantfolder":
 

@@ -796,9 +796,8 @@ namespace Seagull.Editors.Script
             {
                 if ((item.ItemType & ScriptDocumentItem.ScriptDocumentItemType.Folder) == ScriptDocumentItem.ScriptDocumentItemType.Folder)
                 {
-                    // Direct subfolders are always added. From the recursive result, only folders
-                    // that also have the Item flag are added, so deeper plain folders are left
-                    // out.
+                    // Direct subfolders are added, then every folder of the recursive result, so
+                    // folders at any depth are listed.
                     list.Add(item as ScriptDocumentFolder);
 
                     ScriptDocumentFolder childFolder = item as ScriptDocumentFolder;
@@ -806,7 +805,7 @@ namespace Seagull.Editors.Script
 
                     foreach (ScriptDocumentFolder childItem in childFolders)
                     {
-                        if ((childItem.ItemType & ScriptDocumentItem.ScriptDocumentItemType.Item) == ScriptDocumentItem.ScriptDocumentItemType.Item)
+                        if ((childItem.ItemType & ScriptDocumentItem.ScriptDocumentItemType.Folder) == ScriptDocumentItem.ScriptDocumentItemType.Folder)
                         {
                             ScriptDocumentFolder childFolder2 = childItem as ScriptDocumentFolder;
                             list.Add(childFolder2);
@@ -845,7 +844,7 @@ namespace Seagull.Editors.Script
 				// drops that child; its siblings still load.
 				try
 				{
-					switch (childNode.Name.ToLower())
+					switch (childNode.Name.ToLowerInvariant())
 					{
 						case "scriptdocumentfolder":
 							ScriptDocumentFolder SDF = new ScriptDocumentFolder(childNode);

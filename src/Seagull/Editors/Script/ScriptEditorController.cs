@@ -940,8 +940,9 @@ namespace Seagull.Editors.Script
                     dialog.AllowedControlCharacters = SymbolForm.AllowedControlCharactersEnum.None;
                     dialog.ShowDialog(owner);
                 }
-                catch
+                catch (Exception e)
                 {
+                    MessageBox.Show(e.Message, Resources.Resources.ScriptEditor, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }
@@ -1381,6 +1382,7 @@ namespace Seagull.Editors.Script
             {
                 string message = string.Format(Resources.Resources.ScriptLibrarySaveError,ActiveDocument.Name) + " " + _scriptNavigator.GetExceptionMessage(ex, ActiveDocument.Name, RightType.Write);
                 MessageBox.Show(message, Resources.Resources.ScriptLibrary, MessageBoxButtons.OK);
+                return ResultType.Error;
             }
             
             return ResultType.Ok;
@@ -2401,12 +2403,12 @@ namespace Seagull.Editors.Script
         void ScriptNavigator_TabKeyPressed(object sender, EventArgs e)
         {
             //If script editor is visible set focus on it.
-            if (ActiveEditor.Visible)
+            if (ActiveEditor != null && ActiveEditor.Visible)
             {
                 SetFocus();
             }
             //If libraries hyperlink is visible set focus on it
-            else if (ActiveScriptLibrariesFolderOptionsControl.Visible)
+            else if (ActiveScriptLibrariesFolderOptionsControl != null && ActiveScriptLibrariesFolderOptionsControl.Visible)
             {
                 ActiveScriptLibrariesFolderOptionsControl.Focus();
             }
