@@ -803,14 +803,7 @@ namespace Seagull.Editors.Script
                     ScriptDocumentFolder childFolder = item as ScriptDocumentFolder;
                     List<ScriptDocumentFolder> childFolders = GetAllScriptDocumentFolders(childFolder);
 
-                    foreach (ScriptDocumentFolder childItem in childFolders)
-                    {
-                        if ((childItem.ItemType & ScriptDocumentItem.ScriptDocumentItemType.Folder) == ScriptDocumentItem.ScriptDocumentItemType.Folder)
-                        {
-                            ScriptDocumentFolder childFolder2 = childItem as ScriptDocumentFolder;
-                            list.Add(childFolder2);
-                        }
-                    }
+                    list.AddRange(childFolders);
                 }
             }
 
