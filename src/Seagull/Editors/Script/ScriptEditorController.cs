@@ -934,7 +934,7 @@ namespace Seagull.Editors.Script
                     }
 
                     SymbolForm dialog = new SymbolForm();
-                    dialog.CharacterInsertedEventHandler += SymbolForm_CharacterInsertedEventHandler;
+                    dialog.CharacterInserted += SymbolForm_CharacterInserted;
                     dialog.InitialFontName = ActiveEditor.ViewOptions.Font.Name;
                     // Control characters are excluded from the symbol picker.
                     dialog.AllowedControlCharacters = SymbolForm.AllowedControlCharactersEnum.None;
@@ -1928,7 +1928,7 @@ namespace Seagull.Editors.Script
             editor.DocumentChanged += Editor_DocumentChanged;
             editor.CaratPositionChanged += Editor_CaratPositionChanged;
             editor.TestScriptClicked += Editor_TestScriptClicked;
-            editor.ProtectedChanged += Editor_ProtectedCheckboxChecked;
+            editor.ProtectedChanged += Editor_ProtectedChanged;
             editor.Dock = DockStyle.Fill;
             form.Controls.Add(editor);
 
@@ -2032,7 +2032,7 @@ namespace Seagull.Editors.Script
         /// </summary>
         /// <param name="from">The character form object</param>
         /// <param name="character">The character object</param>
-        private void SymbolForm_CharacterInsertedEventHandler(object from, RecentCharacter character)
+        private void SymbolForm_CharacterInserted(object from, RecentCharacter character)
         {
             if (ActiveEditor != null)
             {
@@ -2555,11 +2555,11 @@ namespace Seagull.Editors.Script
         }
 
         /// <summary>
-        /// Event handler raised when the editors has a cahnge to the ProtectedChecbox event
+        /// Event handler raised when the editors has a cahnge to the ProtectedChanged event
         /// </summary>
         /// <param name="source">The source object</param>
         /// <param name="e">Event Arguments</param>
-        void Editor_ProtectedCheckboxChecked(object sender, ScriptEditorEventArgs e)
+        void Editor_ProtectedChanged(object sender, ScriptEditorEventArgs e)
         {
             // This routes through the IsProtected setter so the parent folder and the editor stay
             // in step.

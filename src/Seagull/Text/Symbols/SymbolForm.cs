@@ -26,7 +26,7 @@ namespace Seagull.Text.Symbols
 
     /// <summary>
     /// A grid of the characters of a font: Latin-1 and a few symbol blocks. Each click raises
-    /// CharacterInsertedEventHandler; the window stays open until it is closed.
+    /// CharacterInserted; the window stays open until it is closed.
     /// </summary>
     public class SymbolForm : Form
     {
@@ -61,9 +61,9 @@ namespace Seagull.Text.Symbols
             _grid.MouseClick += (s, e) =>
             {
                 int index = IndexAt(e.Location);
-                if (index >= 0 && CharacterInsertedEventHandler != null)
+                if (index >= 0 && CharacterInserted != null)
                 {
-                    CharacterInsertedEventHandler(this, new RecentCharacter(_characters[index]));
+                    CharacterInserted(this, new RecentCharacter(_characters[index]));
                 }
             };
 
@@ -79,7 +79,7 @@ namespace Seagull.Text.Symbols
         /// <summary>
         /// Raised for each character picked.
         /// </summary>
-        public event CharacterInsertedEventHandler CharacterInsertedEventHandler;
+        public event CharacterInsertedEventHandler CharacterInserted;
 
         /// <summary>
         /// The font whose characters are shown.
