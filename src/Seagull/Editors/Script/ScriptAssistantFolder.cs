@@ -230,9 +230,9 @@ namespace Seagull.Editors.Script
         {
             // Only direct child elements are selected here; deeper levels are handled by the
             // nested folder constructors.
-            XmlNodeList folders = node.SelectNodes("ScriptAssistantFolder | ScriptAssistantItem");
+            XmlNodeList childNodes = node.SelectNodes("ScriptAssistantFolder | ScriptAssistantItem");
 
-            foreach (XmlNode folderNode in folders)
+            foreach (XmlNode childNode in childNodes)
             {
                 // A child that throws while it is being constructed is skipped, so one malformed
                 // entry does not abort loading the rest of the tree.
@@ -240,17 +240,17 @@ namespace Seagull.Editors.Script
                 {
                     // Matching is case-insensitive, but the XPath above already selects only the
                     // exact-case element names.
-                    switch (folderNode.Name.ToLowerInvariant())
+                    switch (childNode.Name.ToLowerInvariant())
                     {
                         case "scriptassistantfolder":
 
-                            ScriptAssistantFolder assistantFolder = new ScriptAssistantFolder(folderNode);
+                            ScriptAssistantFolder assistantFolder = new ScriptAssistantFolder(childNode);
                             this.Add(assistantFolder);
                             break;
 
                         case "scriptassistantitem":
 
-                            ScriptAssistantItem scriptAssistantItem = new ScriptAssistantItem(folderNode);
+                            ScriptAssistantItem scriptAssistantItem = new ScriptAssistantItem(childNode);
                             this.Add(scriptAssistantItem);
                             break;
                     }

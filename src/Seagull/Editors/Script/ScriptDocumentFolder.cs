@@ -840,28 +840,28 @@ namespace Seagull.Editors.Script
 					switch (childNode.Name.ToLowerInvariant())
 					{
 						case "scriptdocumentfolder":
-							ScriptDocumentFolder SDF = new ScriptDocumentFolder(childNode);
+							ScriptDocumentFolder childFolder = new ScriptDocumentFolder(childNode);
 
 							// The child's Initialize reset these after its base constructor read
 							// them, so they are set on the child folder again from its node.
-							SDF.ReadOnly = GetBoolXmlNode(childNode, "ReadOnly");
-							SDF.EnableScripts = GetBoolXmlNode(childNode, "EnableScripts");
-							SDF.AllowChangingEnableScripts = GetBoolXmlNode(childNode, "AllowChangingEnableScripts");
-							SDF.ProtectedByDocumentPassword = GetBoolXmlNode(childNode, "ProtectedByDocumentPassword");
+							childFolder.ReadOnly = GetBoolXmlNode(childNode, "ReadOnly");
+							childFolder.EnableScripts = GetBoolXmlNode(childNode, "EnableScripts");
+							childFolder.AllowChangingEnableScripts = GetBoolXmlNode(childNode, "AllowChangingEnableScripts");
+							childFolder.ProtectedByDocumentPassword = GetBoolXmlNode(childNode, "ProtectedByDocumentPassword");
 
 							XmlNode objectNameNode = childNode.SelectSingleNode("ObjectName");
 							if (objectNameNode == null)
 							{
 								throw new XmlException("Must contain ObjectName node");
 							}
-							SDF.ObjectName = objectNameNode.InnerText;
+							childFolder.ObjectName = objectNameNode.InnerText;
                             XmlNode dataSourcePositionNode = childNode.SelectSingleNode("DataSourcePosition");
                             if (dataSourcePositionNode != null && !string.IsNullOrEmpty(dataSourcePositionNode.InnerText))
                             {
                                 int dataSourcePosition = 0;
                                 if (int.TryParse(dataSourcePositionNode.InnerText, out dataSourcePosition))
                                 {
-                                    SDF.DataSourcePosition = dataSourcePosition;
+                                    childFolder.DataSourcePosition = dataSourcePosition;
                                 }
                             }
 
@@ -870,7 +870,7 @@ namespace Seagull.Editors.Script
                             {
                                 // Guid text that is not valid throws a FormatException, which the
                                 // catch below swallows, dropping the child.
-                                SDF.DataSourceGuid = new Guid(dataSourceGuidNode.InnerText);
+                                childFolder.DataSourceGuid = new Guid(dataSourceGuidNode.InnerText);
                             }
 
 							XmlNode itemTypeNode = childNode.SelectSingleNode("ItemType");
@@ -879,8 +879,8 @@ namespace Seagull.Editors.Script
 								throw new XmlException("Must contain ItemType node");
 							}
 							// An empty ItemType falls back to Folder; a missing element throws.
-							SDF.ItemType = string.IsNullOrEmpty(itemTypeNode.InnerText) ? ScriptDocumentItemType.Folder : ScriptDocumentItem.ItemTypeFromString(itemTypeNode.InnerText);
-							Add(SDF);
+							childFolder.ItemType = string.IsNullOrEmpty(itemTypeNode.InnerText) ? ScriptDocumentItemType.Folder : ScriptDocumentItem.ItemTypeFromString(itemTypeNode.InnerText);
+							Add(childFolder);
 
 							continue;
 
