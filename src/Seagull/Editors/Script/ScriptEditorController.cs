@@ -995,19 +995,19 @@ namespace Seagull.Editors.Script
             if (FileBrowser != null)
             {
                 string filter = GetFileBrowserFilterString(item.Language);
-                string title = Resources.Resources.BTVBS;
+                string defaultExtension = Resources.Resources.BTVBS;
                 try
                 {
-                    string info;
+                    string fileData;
                     string selectedFile = "";
-                    string filterSelected = "";
-                    DialogResult result = FileBrowser.Open(title, filter, filterSelected, out selectedFile, out info);
+                    string initialDirectory = "";
+                    DialogResult result = FileBrowser.Open(defaultExtension, filter, initialDirectory, out selectedFile, out fileData);
 
-                    // A null info means the browser returned no content, and then nothing is
+                    // A null fileData means the browser returned no content, and then nothing is
                     // changed.
-                    if (result == DialogResult.OK && info != null)
+                    if (result == DialogResult.OK && fileData != null)
                     {
-                        this.UpdateEditorAndDocumentToFileData(info);
+                        this.UpdateEditorAndDocumentToFileData(fileData);
                     }
                 }
                 catch (Exception e)
@@ -1032,7 +1032,7 @@ namespace Seagull.Editors.Script
             if (FileBrowser != null)
             {
                 string filter = GetFileBrowserFilterString(item.Language);
-                string title = Resources.Resources.BTVBS;
+                string defaultExtension = Resources.Resources.BTVBS;
                 bool overwritePrompt = true;
                 // Export writes the editor's current text, synced into the document, rather than
                 // the last saved code.
@@ -1040,8 +1040,7 @@ namespace Seagull.Editors.Script
                 {
                     try
                     {
-                        string info = this.ActiveDocument.Code;
-                        FileBrowser.Save(title, filter, overwritePrompt, info);
+                        FileBrowser.Save(defaultExtension, filter, overwritePrompt, this.ActiveDocument.Code);
                     }
                     catch (Exception e)
                     {
@@ -1285,12 +1284,12 @@ namespace Seagull.Editors.Script
                 ScriptLibraryFile.GetFileLastWriteTime(ActiveDocument.Name, out unixLastmod);
                 // The epoch is built with an unspecified kind, so it compares as a plain value
                 // against the editor's stored read time.
-                DateTime dt0 = new DateTime(1970, 1, 1, 0, 0, 0);
+                DateTime unixEpoch = new DateTime(1970, 1, 1, 0, 0, 0);
                 // The stamp is in whole seconds since the Unix epoch, and one second is 10,000,000
                 // ticks. For example, 86,400 gives 864,000,000,000 ticks, which is one day, so the
                 // result is 1970-01-02 00:00.
-                TimeSpan dt = new TimeSpan(unixLastmod * 10000000);
-                lastWriteTime = dt0.Add(dt);
+                TimeSpan sinceEpoch = new TimeSpan(unixLastmod * TimeSpan.TicksPerSecond);
+                lastWriteTime = unixEpoch.Add(sinceEpoch);
 
             }
             else
@@ -2462,11 +2461,11 @@ namespace Seagull.Editors.Script
                 }
 
                 //BUG 10297, if there are no changes in the editor just the selection , we need to update only the icon for the document node.
-                int olditemLength = string.IsNullOrEmpty(ActiveDocument.OriginalCode) ? 0 : ActiveDocument.OriginalCode.Length; 
+                int oldItemLength = string.IsNullOrEmpty(ActiveDocument.OriginalCode) ? 0 : ActiveDocument.OriginalCode.Length; 
                 int newItemLength = string.IsNullOrEmpty(ActiveEditor.EditorText)?0:ActiveEditor.EditorText.Length; 
                 // The length is compared first as a cheap test, and the full string compare covers
                 // edits of equal length. Null and empty text both count as length zero.
-                bool modified = olditemLength != newItemLength || !string.Equals(ActiveEditor.EditorText, ActiveDocument.OriginalCode);
+                bool modified = oldItemLength != newItemLength || !string.Equals(ActiveEditor.EditorText, ActiveDocument.OriginalCode);
                
 
                 //only update if the value is different 18900
@@ -2541,12 +2540,12 @@ namespace Seagull.Editors.Script
                 // Line and column are moved only when the failed item is the one that was tested,
                 // so an error raised in another document, such as a library it calls, does not
                 // move the caret in this one.
-                bool errorAndData = !e.ExecuteSuccess && e.Item != null && e.ErrorItem != null && e.Item.ID == e.ErrorItem.ID; //e.ErrorItem==null condition covers case where you have two instances open with library document to expose bugs 10318 and 10321.
+                bool errorIsInTestedItem = !e.ExecuteSuccess && e.Item != null && e.ErrorItem != null && e.Item.ID == e.ErrorItem.ID; //e.ErrorItem==null condition covers case where you have two instances open with library document to expose bugs 10318 and 10321.
 
                 this.Container.OutputMessage = GetOutputMessageString(ActiveDocument,e.OutputMessage);
                 this.Container.OutputTextColor = e.ExecuteSuccess ? Color.Black : Color.Red;
 
-                if (errorAndData)
+                if (errorIsInTestedItem)
                 {
                     this.Line = e.ErrorLine;
                     this.Column = e.ErrorColumn;
