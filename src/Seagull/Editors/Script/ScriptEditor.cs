@@ -731,11 +731,11 @@ namespace Seagull.Editors.Script
         {
             get 
             {
-                return _form.ShowOkCancelButtons;
+                return _form.ShowOKCancelButtons;
             }
             set
             {
-                _form.ShowOkCancelButtons = value;
+                _form.ShowOKCancelButtons = value;
             }
         }
 

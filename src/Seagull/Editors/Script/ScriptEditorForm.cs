@@ -72,7 +72,7 @@ namespace Seagull.Editors.Script
             set { _output.RightToLeft = value ? RightToLeft.Yes : RightToLeft.No; }
         }
 
-        public bool ShowOkCancelButtons
+        public bool ShowOKCancelButtons
         {
             get { return _buttons.Visible; }
             set { _buttons.Visible = value; }
@@ -136,7 +136,7 @@ namespace Seagull.Editors.Script
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            bool discard = ShowOkCancelButtons && DialogResult == DialogResult.Cancel;
+            bool discard = ShowOKCancelButtons && DialogResult == DialogResult.Cancel;
             // A cancelled library save keeps the window open, with no more checks.
             e.Cancel = !discard && Controller.SaveActiveDocument() == ScriptEditorController.ResultType.Cancel;
             if (!discard && !e.Cancel)
