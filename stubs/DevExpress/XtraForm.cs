@@ -8,19 +8,3 @@ namespace DevExpress.XtraEditors
     {
     }
 }
-
-// The editor imports these two namespaces but uses no type of them; each holds one marker so that
-// the namespace exists.
-namespace DevExpress.XtraEditors.Controls
-{
-    internal class NamespaceMarker
-    {
-    }
-}
-
-namespace DevExpress.XtraEditors.Registrator
-{
-    internal class NamespaceMarker
-    {
-    }
-}

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
-using Seagull.Framework;
 using Seagull.Text.Symbols;
 using Seagull.Editors.Script.Resources;
 using System.Diagnostics;
 using System.IO;
-using DevExpress.XtraEditors.Registrator;
 
 namespace Seagull.Editors.Script
 {

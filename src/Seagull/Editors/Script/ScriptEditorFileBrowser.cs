@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 
-using Seagull.Framework.Utility;
-
 namespace Seagull.Editors.Script
 {
     /// <summary>
