@@ -798,12 +798,9 @@ namespace Seagull.Editors.Script
                 {
                     // Direct subfolders are added, then every folder of the recursive result, so
                     // folders at any depth are listed.
-                    list.Add(item as ScriptDocumentFolder);
-
                     ScriptDocumentFolder childFolder = item as ScriptDocumentFolder;
-                    List<ScriptDocumentFolder> childFolders = GetAllScriptDocumentFolders(childFolder);
-
-                    list.AddRange(childFolders);
+                    list.Add(childFolder);
+                    list.AddRange(GetAllScriptDocumentFolders(childFolder));
                 }
             }
 
